@@ -449,7 +449,7 @@ namespace ObveNex
             Form2 Form2 = new Form2();
             Form2.ShowDialog((IWin32Window)this);
             Form2.Dispose();
-            file_load();
+            bEnable = file_load();
             timer1.Start();
         }
 
