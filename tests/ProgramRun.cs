@@ -96,8 +96,10 @@ namespace ObveNex.Tests
 
         public static void Click(string name)
         {
-            // Mono sends a click straight after a move to the control it has not yet left.
-            Xdotool("mousemove --sync --window " + WaitForWindow(name) + " 10 10 sleep 0.3 click 1");
+            // Mono sees the pointer only where it rests a moment, and a click sent straight after a
+            // move goes to the control it has not seen the pointer leave; the pointer may already
+            // rest on the spot, as where the last test clicked OK, so it leaves that first.
+            Xdotool("mousemove 0 0 sleep 0.3 mousemove --sync --window " + WaitForWindow(name) + " 10 10 sleep 0.3 click 1");
         }
 
         /// <summary>Clicks a text box found by the name it was opened with and types over its text.</summary>
