@@ -15,10 +15,10 @@ namespace ObveNex
         int[] k = new int[32];
         uint[] uiAlarmZzz = new uint[32];
         uint[] uiAlarmNow = new uint[32];
-        string sender1;
-        string sender2;
-        string sender3;
-        string sender4;
+        string sender1 = "";
+        string sender2 = "";
+        string sender3 = "";
+        string sender4 = "";
         string myaddr;
         string smtp;
         string user;
