@@ -94,6 +94,11 @@ namespace ObveNex.Tests
             return id;
         }
 
+        public static void WaitUntilGone(string name)
+        {
+            WaitFor(() => Window(name) == null, "the window \"" + name + "\" to close");
+        }
+
         public static void Click(string name)
         {
             // Mono sees the pointer only where it rests a moment, and a click sent straight after a
