@@ -13,7 +13,7 @@ namespace ObveNex
     {
         int n, j, i;
         int[] k = new int[32];
-        uint[] uiAlarmZzz = new uint[32];
+        uint[] uiAlarmOld = new uint[32];
         uint[] uiAlarmNow = new uint[32];
         string sender1 = "";
         string sender2 = "";
@@ -53,7 +53,7 @@ namespace ObveNex
 
             for (n = 0; n < 24; n++)
             {
-                uiAlarmZzz[n] = 0;
+                uiAlarmOld[n] = 0;
                 uiAlarmNow[n] = 0;
             }
             timer1.Start();
@@ -481,7 +481,7 @@ namespace ObveNex
             }
             catch
             {
-                for (n = 0; n < 13; n++) uiAlarmZzz[n] = uiAlarmNow[n];
+                for (n = 0; n < 13; n++) uiAlarmOld[n] = uiAlarmNow[n];
 
                 if ((ret = dwYcrShareRDF(ref lpsADXFCSCP, ref uiAlarmNow[0])) != 0)
                 {
@@ -492,21 +492,21 @@ namespace ObveNex
                 {
                     for (n = 0; n < 13; n++)
                     {
-                        if (uiAlarmZzz[n] == 0 && uiAlarmNow[n] == 1)
+                        if (uiAlarmOld[n] == 0 && uiAlarmNow[n] == 1)
                         {
                             if (sender1.Length > 3) smtp_helper(0, n, 1);
                             if (sender2.Length > 3) smtp_helper(1, n, 1);
                             if (sender3.Length > 3) smtp_helper(2, n, 1);
                             if (sender4.Length > 3) smtp_helper(3, n, 1);
                         }
-                        else if (uiAlarmZzz[n] == 2 && uiAlarmNow[n] == 1)
+                        else if (uiAlarmOld[n] == 2 && uiAlarmNow[n] == 1)
                         {
                             if (sender1.Length > 3) smtp_helper(0, n, 1);
                             if (sender2.Length > 3) smtp_helper(1, n, 1);
                             if (sender3.Length > 3) smtp_helper(2, n, 1);
                             if (sender4.Length > 3) smtp_helper(3, n, 1);
                         }
-                        else if (uiAlarmZzz[n] == 0 && uiAlarmNow[n] == 2)
+                        else if (uiAlarmOld[n] == 0 && uiAlarmNow[n] == 2)
                         {
                             if (sender1.Length > 3) smtp_helper(0, n, 2);
                             if (sender2.Length > 3) smtp_helper(1, n, 2);
