@@ -15,10 +15,10 @@ namespace ObveNex
         int[] k = new int[32];
         uint[] uiAlarmOld = new uint[32];
         uint[] uiAlarmNow = new uint[32];
-        string sender1 = "";
-        string sender2 = "";
-        string sender3 = "";
-        string sender4 = "";
+        string recipient1 = "";
+        string recipient2 = "";
+        string recipient3 = "";
+        string recipient4 = "";
         string myaddr;
         string smtp;
         string user;
@@ -80,10 +80,10 @@ namespace ObveNex
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
                 }
-                sender1 = sr.ReadLine();
-                sender2 = sr.ReadLine();
-                sender3 = sr.ReadLine();
-                sender4 = sr.ReadLine();
+                recipient1 = sr.ReadLine();
+                recipient2 = sr.ReadLine();
+                recipient3 = sr.ReadLine();
+                recipient4 = sr.ReadLine();
                 myaddr = sr.ReadLine();
                 smtp = sr.ReadLine();
                 user = sr.ReadLine();
@@ -183,22 +183,22 @@ namespace ObveNex
                 {
                     case 0:
                         {
-                            msg.To.Add(new MailAddress(sender1, "User", enc));
+                            msg.To.Add(new MailAddress(recipient1, "User", enc));
                             break;
                         }
                     case 1:
                         {
-                            msg.To.Add(new MailAddress(sender2, "User", enc));
+                            msg.To.Add(new MailAddress(recipient2, "User", enc));
                             break;
                         }
                     case 2:
                         {
-                            msg.To.Add(new MailAddress(sender3, "User", enc));
+                            msg.To.Add(new MailAddress(recipient3, "User", enc));
                             break;
                         }
                     default:
                         {
-                            msg.To.Add(new MailAddress(sender4, "User", enc));
+                            msg.To.Add(new MailAddress(recipient4, "User", enc));
                             break;
                         }
                 }
@@ -436,10 +436,10 @@ namespace ObveNex
 								"Message",
 								MessageBoxButtons.OKCancel,
 								MessageBoxIcon.Warning) == DialogResult.OK) {
-				if (sender1.Length > 3) smtp_helper(0, 0, 2);
-				if (sender2.Length > 3) smtp_helper(1, 0, 2);
-				if (sender3.Length > 3) smtp_helper(2, 0, 2);
-				if (sender4.Length > 3) smtp_helper(3, 0, 2);
+				if (recipient1.Length > 3) smtp_helper(0, 0, 2);
+				if (recipient2.Length > 3) smtp_helper(1, 0, 2);
+				if (recipient3.Length > 3) smtp_helper(2, 0, 2);
+				if (recipient4.Length > 3) smtp_helper(3, 0, 2);
 			}
         }
 
@@ -494,24 +494,24 @@ namespace ObveNex
                     {
                         if (uiAlarmOld[n] == 0 && uiAlarmNow[n] == 1)
                         {
-                            if (sender1.Length > 3) smtp_helper(0, n, 1);
-                            if (sender2.Length > 3) smtp_helper(1, n, 1);
-                            if (sender3.Length > 3) smtp_helper(2, n, 1);
-                            if (sender4.Length > 3) smtp_helper(3, n, 1);
+                            if (recipient1.Length > 3) smtp_helper(0, n, 1);
+                            if (recipient2.Length > 3) smtp_helper(1, n, 1);
+                            if (recipient3.Length > 3) smtp_helper(2, n, 1);
+                            if (recipient4.Length > 3) smtp_helper(3, n, 1);
                         }
                         else if (uiAlarmOld[n] == 2 && uiAlarmNow[n] == 1)
                         {
-                            if (sender1.Length > 3) smtp_helper(0, n, 1);
-                            if (sender2.Length > 3) smtp_helper(1, n, 1);
-                            if (sender3.Length > 3) smtp_helper(2, n, 1);
-                            if (sender4.Length > 3) smtp_helper(3, n, 1);
+                            if (recipient1.Length > 3) smtp_helper(0, n, 1);
+                            if (recipient2.Length > 3) smtp_helper(1, n, 1);
+                            if (recipient3.Length > 3) smtp_helper(2, n, 1);
+                            if (recipient4.Length > 3) smtp_helper(3, n, 1);
                         }
                         else if (uiAlarmOld[n] == 0 && uiAlarmNow[n] == 2)
                         {
-                            if (sender1.Length > 3) smtp_helper(0, n, 2);
-                            if (sender2.Length > 3) smtp_helper(1, n, 2);
-                            if (sender3.Length > 3) smtp_helper(2, n, 2);
-                            if (sender4.Length > 3) smtp_helper(3, n, 2);
+                            if (recipient1.Length > 3) smtp_helper(0, n, 2);
+                            if (recipient2.Length > 3) smtp_helper(1, n, 2);
+                            if (recipient3.Length > 3) smtp_helper(2, n, 2);
+                            if (recipient4.Length > 3) smtp_helper(3, n, 2);
                         }
                     }
                     for (n = 0; n < 13; n++)

@@ -19,14 +19,14 @@ namespace ObveNex
       private System.Windows.Forms.TextBox body;
       private System.Windows.Forms.Label label3;
       private System.Windows.Forms.GroupBox groupBox1;
-      private System.Windows.Forms.TextBox sender1;
+      private System.Windows.Forms.TextBox recipient1;
       private System.Windows.Forms.Label label4;
       private System.Windows.Forms.Label label5;
-      private System.Windows.Forms.TextBox sender2;
+      private System.Windows.Forms.TextBox recipient2;
       private System.Windows.Forms.Label label6;
-      private System.Windows.Forms.TextBox sender4;
+      private System.Windows.Forms.TextBox recipient4;
       private System.Windows.Forms.Label label7;
-      private System.Windows.Forms.TextBox sender3;
+      private System.Windows.Forms.TextBox recipient3;
       private System.Windows.Forms.Label label8;
       private System.Windows.Forms.TextBox smtp;
       private System.Windows.Forms.Label label9;
@@ -128,14 +128,14 @@ namespace ObveNex
           this.label13 = new System.Windows.Forms.Label();
           this.action_sw = new System.Windows.Forms.Button();
           this.action = new System.Windows.Forms.TextBox();
-          this.sender1 = new System.Windows.Forms.TextBox();
+          this.recipient1 = new System.Windows.Forms.TextBox();
           this.label4 = new System.Windows.Forms.Label();
           this.label5 = new System.Windows.Forms.Label();
-          this.sender2 = new System.Windows.Forms.TextBox();
+          this.recipient2 = new System.Windows.Forms.TextBox();
           this.label6 = new System.Windows.Forms.Label();
-          this.sender4 = new System.Windows.Forms.TextBox();
+          this.recipient4 = new System.Windows.Forms.TextBox();
           this.label7 = new System.Windows.Forms.Label();
-          this.sender3 = new System.Windows.Forms.TextBox();
+          this.recipient3 = new System.Windows.Forms.TextBox();
           this.label8 = new System.Windows.Forms.Label();
           this.smtp = new System.Windows.Forms.TextBox();
           this.label9 = new System.Windows.Forms.Label();
@@ -324,12 +324,12 @@ namespace ObveNex
           this.action.Size = new System.Drawing.Size(191, 19);
           this.action.TabIndex = 34;
           // 
-          // sender1
+          // recipient1
           // 
-          this.sender1.Location = new System.Drawing.Point(177, 11);
-          this.sender1.Name = "sender1";
-          this.sender1.Size = new System.Drawing.Size(329, 19);
-          this.sender1.TabIndex = 13;
+          this.recipient1.Location = new System.Drawing.Point(177, 11);
+          this.recipient1.Name = "recipient1";
+          this.recipient1.Size = new System.Drawing.Size(329, 19);
+          this.recipient1.TabIndex = 13;
           // 
           // label4
           // 
@@ -349,12 +349,12 @@ namespace ObveNex
           this.label5.TabIndex = 16;
           this.label5.Text = "Destination email address.(2)";
           // 
-          // sender2
+          // recipient2
           // 
-          this.sender2.Location = new System.Drawing.Point(177, 38);
-          this.sender2.Name = "sender2";
-          this.sender2.Size = new System.Drawing.Size(329, 19);
-          this.sender2.TabIndex = 15;
+          this.recipient2.Location = new System.Drawing.Point(177, 38);
+          this.recipient2.Name = "recipient2";
+          this.recipient2.Size = new System.Drawing.Size(329, 19);
+          this.recipient2.TabIndex = 15;
           // 
           // label6
           // 
@@ -365,12 +365,12 @@ namespace ObveNex
           this.label6.TabIndex = 20;
           this.label6.Text = "Destination email address.(4)";
           // 
-          // sender4
+          // recipient4
           // 
-          this.sender4.Location = new System.Drawing.Point(177, 92);
-          this.sender4.Name = "sender4";
-          this.sender4.Size = new System.Drawing.Size(329, 19);
-          this.sender4.TabIndex = 19;
+          this.recipient4.Location = new System.Drawing.Point(177, 92);
+          this.recipient4.Name = "recipient4";
+          this.recipient4.Size = new System.Drawing.Size(329, 19);
+          this.recipient4.TabIndex = 19;
           // 
           // label7
           // 
@@ -381,12 +381,12 @@ namespace ObveNex
           this.label7.TabIndex = 18;
           this.label7.Text = "Destination email address.(3)";
           // 
-          // sender3
+          // recipient3
           // 
-          this.sender3.Location = new System.Drawing.Point(177, 65);
-          this.sender3.Name = "sender3";
-          this.sender3.Size = new System.Drawing.Size(329, 19);
-          this.sender3.TabIndex = 17;
+          this.recipient3.Location = new System.Drawing.Point(177, 65);
+          this.recipient3.Name = "recipient3";
+          this.recipient3.Size = new System.Drawing.Size(329, 19);
+          this.recipient3.TabIndex = 17;
           // 
           // label8
           // 
@@ -528,13 +528,13 @@ namespace ObveNex
           this.Controls.Add(this.label9);
           this.Controls.Add(this.myaddr);
           this.Controls.Add(this.label6);
-          this.Controls.Add(this.sender4);
+          this.Controls.Add(this.recipient4);
           this.Controls.Add(this.label7);
-          this.Controls.Add(this.sender3);
+          this.Controls.Add(this.recipient3);
           this.Controls.Add(this.label5);
-          this.Controls.Add(this.sender2);
+          this.Controls.Add(this.recipient2);
           this.Controls.Add(this.label4);
-          this.Controls.Add(this.sender1);
+          this.Controls.Add(this.recipient1);
           this.Controls.Add(this.groupBox1);
           this.MaximizeBox = false;
           this.Name = "Form2";
@@ -576,10 +576,10 @@ namespace ObveNex
                   return false;
               }
 
-              sender1.Text = f.ReadLine();
-              sender2.Text = f.ReadLine();
-              sender3.Text = f.ReadLine();
-              sender4.Text = f.ReadLine();
+              recipient1.Text = f.ReadLine();
+              recipient2.Text = f.ReadLine();
+              recipient3.Text = f.ReadLine();
+              recipient4.Text = f.ReadLine();
               myaddr.Text = f.ReadLine();
               smtp.Text = f.ReadLine();
               user.Text = f.ReadLine();
@@ -678,10 +678,10 @@ namespace ObveNex
               k[i] = 0;
           }
 
-          sender1.Text = "aaa@bbb.com";
-          sender2.Text = "";
-          sender3.Text = "";
-          sender4.Text = "";
+          recipient1.Text = "aaa@bbb.com";
+          recipient2.Text = "";
+          recipient3.Text = "";
+          recipient4.Text = "";
           myaddr.Text = "ccc@ddd.com";
           smtp.Text = "eee.com";
           user.Text = "users";
@@ -996,10 +996,10 @@ namespace ObveNex
             // markers and the count of 13 flags.
             f.WriteLine("4567");
 
-            f.WriteLine(sender1.Text);
-            f.WriteLine(sender2.Text);
-            f.WriteLine(sender3.Text);
-            f.WriteLine(sender4.Text);
+            f.WriteLine(recipient1.Text);
+            f.WriteLine(recipient2.Text);
+            f.WriteLine(recipient3.Text);
+            f.WriteLine(recipient4.Text);
 
             f.WriteLine(myaddr.Text);
             f.WriteLine(smtp.Text);

@@ -23,7 +23,7 @@ namespace ObveNex.Tests
     sealed class ProgramRun : IDisposable
     {
         // Indexes into the 65 lines of smtpconf.ini.
-        public const int Senders = 1, Subjects = 10, Warnings = 23, Encode = 50, Flags = 51;
+        public const int Recipients = 1, Subjects = 10, Warnings = 23, Encode = 50, Flags = 51;
         public static readonly string[] Channels =
             { "AI0", "AI1", "AI2", "AI3", "AI4", "AI5", "AI6", "AI7", "CTC0", "CTC1", "CTC2", "CTC3", "DI" };
 
