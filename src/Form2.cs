@@ -742,17 +742,17 @@ namespace ObveNex
           {
               ReInit();
           }
-          // helper1 sets the labels for channel i, and helper2(100) fills the boxes without
+          // show_labels sets the labels for channel i, and swap_texts(100) fills the boxes without
           // storing anything.
-          helper1();
-          helper2(100);
+          show_labels();
+          swap_texts(100);
 
           // Set after layout, so the window cannot be resized. ControlBox is false, so only the
           // Save and Cancel buttons close the form.
           FormBorderStyle = FormBorderStyle.FixedSingle;
       }
 
-      private void helper1()
+      private void show_labels()
       {
           // A value of 0 in k means alarm mail is ON for that channel, and any other value means
           // OFF. k has 32 slots, but only indexes 0 to 12 are used.
@@ -789,7 +789,7 @@ namespace ObveNex
       /// the two steps were swapped, the old channel would get the new channel's text. Passing 100
       /// skips the store step, for the first fill when the boxes hold nothing to keep.
       /// </summary>
-      private void helper2(int old)
+      private void swap_texts(int old)
       {
           if (old != 100)
           {
@@ -901,15 +901,15 @@ namespace ObveNex
       }
 
     /// <summary>
-    /// Goes to the next channel and wraps from 12 back to 0. The old index is kept so that helper2
+    /// Goes to the next channel and wraps from 12 back to 0. The old index is kept so that swap_texts
     /// can store the boxes into the channel being left.
     /// </summary>
     private void up_MouseClick(object sender, MouseEventArgs e)
     {
         int old = i;
         i = (i >= 12) ? 0 : i + 1;
-        helper1();
-        helper2(old);
+        show_labels();
+        swap_texts(old);
     }
 
     /// <summary>
@@ -920,32 +920,32 @@ namespace ObveNex
     {
         int old = i;
         i = (i == 0) ? 12 : i - 1;
-        helper1();
-        helper2(old);
+        show_labels();
+        swap_texts(old);
     }
 
     private void action_sw_Click(object sender, EventArgs e)
     {
         // Flips the ON/OFF flag for the visible channel only, then refreshes the label.
         k[i] = (k[i] == 0) ? 1 : 0;
-        helper1();
+        show_labels();
     }
 
     private void encode_sw_Click(object sender, EventArgs e)
     {
         // The encoding setting is one value for all channels.
         j = (j == 0) ? 1 : 0;
-        helper1();
+        show_labels();
     }
 
     /// <summary>
-    /// Runs helper2 with the current channel as both the old and the new slot, so text typed on the
+    /// Runs swap_texts with the current channel as both the old and the new slot, so text typed on the
     /// visible channel is kept before saving. Without it, edits to the channel on screen since the
     /// last up or down click would not be written.
     /// </summary>
     private void save_Click(object sender, EventArgs e)
     {
-        helper2(i);
+        swap_texts(i);
 
         try
         {
