@@ -11,8 +11,8 @@ namespace ObveNex
 {
     public partial class Form1 : Form
     {
-        int n, j, i;
-        int[] k = new int[32];
+        int n, encodeType, i;
+        int[] mailOff = new int[32];
         uint[] uiAlarmOld = new uint[32];
         uint[] uiAlarmNow = new uint[32];
         string recipient1 = "";
@@ -138,9 +138,9 @@ namespace ObveNex
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
                 }
-                j = int.Parse(sr.ReadLine());
+                encodeType = int.Parse(sr.ReadLine());
 
-                for (i = 0; i < 13; i++) k[i] = int.Parse(sr.ReadLine());
+                for (i = 0; i < 13; i++) mailOff[i] = int.Parse(sr.ReadLine());
 
                 if (String.Compare(sr.ReadLine(), "89AB") != 0)
                 {
@@ -150,7 +150,7 @@ namespace ObveNex
                 }
                 sr.Close();
 
-				if (j == 0){
+				if (encodeType == 0){
 					enc = System.Text.Encoding.GetEncoding("ISO-2022-JP");
 				}else{
 					enc = System.Text.Encoding.GetEncoding("shift_jis");
@@ -171,7 +171,7 @@ namespace ObveNex
         private void smtp_helper(int sendnum, int ch, int alarm_level)
         {
             if (bEnable == false) return;
-            if (k[ch] != 0) return;
+            if (mailOff[ch] != 0) return;
             try
             {
                 System.Net.Mail.MailMessage msg = new System.Net.Mail.MailMessage();

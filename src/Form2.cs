@@ -50,9 +50,9 @@ namespace ObveNex
       private System.Windows.Forms.Label label15;
       private System.Windows.Forms.TextBox bodye;
 
-      private int i = 0;
-      private int j = 0;
-      private int[] k = new int[32];
+      private int ch = 0;
+      private int encodeType = 0;
+      private int[] mailOff = new int[32];
 
       private string stSubject0;
       private string stSubject1;
@@ -638,12 +638,10 @@ namespace ObveNex
               // A short or non-numeric line makes int.Parse throw, and the catch below reports it
               // as an access error. Fields already read keep their values, but the constructor
               // then overwrites them all through ReInit.
-              j = int.Parse(f.ReadLine());
-              // This loop's i is local and hides the field, so the current channel index is not
-              // changed here.
+              encodeType = int.Parse(f.ReadLine());
               for (int i = 0; i < 13; i++)
               {
-                  k[i] = int.Parse(f.ReadLine());
+                  mailOff[i] = int.Parse(f.ReadLine());
               }
 
               if (string.Compare(f.ReadLine(), "89AB") != 0)
@@ -667,15 +665,14 @@ namespace ObveNex
 
       /// <summary>
       /// Sets the built-in defaults for every field. It resets the channel index and all 13 on/off
-      /// flags to 0, which means mail ON. The encoding flag j is not set here.
+      /// flags to 0, which means mail ON. The encoding flag encodeType is not set here.
       /// </summary>
       public void ReInit()
       {
-          i = 0;
-          // This loop's i is local. The field was already reset on the line above.
+          ch = 0;
           for (int i = 0; i < 13; ++i)
           {
-              k[i] = 0;
+              mailOff[i] = 0;
           }
 
           recipient1.Text = "aaa@bbb.com";
@@ -734,7 +731,7 @@ namespace ObveNex
       public Form2()
       {
           InitializeComponent();
-          i = 0;
+          ch = 0;
 
           // If loading fails for any reason, the defaults are used instead. The file itself is not
           // rewritten until Save is clicked.
@@ -742,7 +739,7 @@ namespace ObveNex
           {
               ReInit();
           }
-          // show_labels sets the labels for channel i, and swap_texts(100) fills the boxes without
+          // show_labels sets the labels for channel ch, and swap_texts(100) fills the boxes without
           // storing anything.
           show_labels();
           swap_texts(100);
@@ -754,18 +751,18 @@ namespace ObveNex
 
       private void show_labels()
       {
-          // A value of 0 in k means alarm mail is ON for that channel, and any other value means
-          // OFF. k has 32 slots, but only indexes 0 to 12 are used.
-          int l = k[i];
+          // A value of 0 in mailOff means alarm mail is ON for that channel, and any other value
+          // means OFF. mailOff has 32 slots, but only indexes 0 to 12 are used.
+          int l = mailOff[ch];
           action.Text = (l == 0)? "Alarm e-mail : ON" : "Alarm e-mail : OFF";
 
-          int m = j;
-          // A value of 0 in j selects JIS, and any other value selects Shift-JIS.
+          int m = encodeType;
+          // A value of 0 in encodeType selects JIS, and any other value selects Shift-JIS.
           encode.Text = (m == 0)? "JIS" : "Shift-JIS";
 
           // Channels 0 to 7 are AI, 8 to 11 are CTC, and 12 is DI. The default branch also takes
           // any index above 12.
-          switch (i)
+          switch (ch)
           {
               case 0: alarm.Text = "AI0"; break;
               case 1: alarm.Text = "AI1"; break;
@@ -785,7 +782,7 @@ namespace ObveNex
       }
       /// <summary>
       /// Moves the three text boxes between the per-channel fields. The old channel's text is
-      /// stored first, and then channel i is loaded, so callers must update i before this call. If
+      /// stored first, and then channel ch is loaded, so callers must update ch before this call. If
       /// the two steps were swapped, the old channel would get the new channel's text. Passing 100
       /// skips the store step, for the first fill when the boxes hold nothing to keep.
       /// </summary>
@@ -847,7 +844,7 @@ namespace ObveNex
               }
           }
 
-          switch (i)
+          switch (ch)
           {
               case 0: subject.Text = stSubject0; break;
               case 1: subject.Text = stSubject1; break;
@@ -864,7 +861,7 @@ namespace ObveNex
               default: subject.Text = stSubject12; break;
           }
 
-          switch (i)
+          switch (ch)
           {
               case 0: body.Text = stBody0; break;
               case 1: body.Text = stBody1; break;
@@ -881,7 +878,7 @@ namespace ObveNex
               default: body.Text = stBody12; break;
           }
 
-          switch (i)
+          switch (ch)
           {
               case 0: bodye.Text = stBody0e; break;
               case 1: bodye.Text = stBody1e; break;
@@ -906,8 +903,8 @@ namespace ObveNex
     /// </summary>
     private void up_MouseClick(object sender, MouseEventArgs e)
     {
-        int old = i;
-        i = (i >= 12) ? 0 : i + 1;
+        int old = ch;
+        ch = (ch >= 12) ? 0 : ch + 1;
         show_labels();
         swap_texts(old);
     }
@@ -918,8 +915,8 @@ namespace ObveNex
     /// </summary>
     private void down_MouseClick(object sender, MouseEventArgs e)
     {
-        int old = i;
-        i = (i == 0) ? 12 : i - 1;
+        int old = ch;
+        ch = (ch == 0) ? 12 : ch - 1;
         show_labels();
         swap_texts(old);
     }
@@ -927,14 +924,14 @@ namespace ObveNex
     private void action_sw_Click(object sender, EventArgs e)
     {
         // Flips the ON/OFF flag for the visible channel only, then refreshes the label.
-        k[i] = (k[i] == 0) ? 1 : 0;
+        mailOff[ch] = (mailOff[ch] == 0) ? 1 : 0;
         show_labels();
     }
 
     private void encode_sw_Click(object sender, EventArgs e)
     {
         // The encoding setting is one value for all channels.
-        j = (j == 0) ? 1 : 0;
+        encodeType = (encodeType == 0) ? 1 : 0;
         show_labels();
     }
 
@@ -945,7 +942,7 @@ namespace ObveNex
     /// </summary>
     private void save_Click(object sender, EventArgs e)
     {
-        swap_texts(i);
+        swap_texts(ch);
 
         try
         {
@@ -1050,11 +1047,11 @@ namespace ObveNex
             f.WriteLine(stBody12e);
 
             f.WriteLine("0123");
-            f.WriteLine(j.ToString());
-            // Writes only slots 0 to 12 of k, the same 13 that file_load reads back.
+            f.WriteLine(encodeType.ToString());
+            // Writes only slots 0 to 12 of mailOff, the same 13 that file_load reads back.
             for (int i = 0; i < 13; ++i)
             {
-                f.WriteLine(k[i].ToString());
+                f.WriteLine(mailOff[i].ToString());
             }
 
             f.WriteLine("89AB");
