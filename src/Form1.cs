@@ -65,9 +65,7 @@ namespace ObveNex
         {
             try
             {
-                Assembly myAssembly = Assembly.GetEntryAssembly();
-                string fileName = myAssembly.Location;
-                dirPath = System.IO.Path.GetDirectoryName(fileName);
+                dirPath = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
                 string file1 = dirPath + "\\smtpconf.ini";
 
                 lpsADXFCSCP.lpcFileName = dirPath + "\\SmtpPn.bin";
@@ -447,7 +445,7 @@ namespace ObveNex
         {
             timer1.Stop();
             Form2 Form2 = new Form2();
-            Form2.ShowDialog((IWin32Window)this);
+            Form2.ShowDialog(this);
             Form2.Dispose();
             bEnable = file_load();
             timer1.Start();
@@ -467,7 +465,6 @@ namespace ObveNex
         private void timer1_Tick(object sender, EventArgs e)
         {
             UInt32 ret;
-            UInt32 dw;
 
             string busy = null;
 

@@ -559,10 +559,7 @@ namespace ObveNex
           try
           {
               // The file sits in the folder of the entry assembly, not the working directory.
-              Assembly myAssembly = Assembly.GetEntryAssembly();
-              String myPath = myAssembly.Location;
-              String pDll = Path.GetDirectoryName(myPath);
-              String myfile = pDll + "\\smtpconf.ini";
+              String myfile = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\smtpconf.ini";
 
               System.IO.StreamReader f = new System.IO.StreamReader(myfile);
 
@@ -753,12 +750,10 @@ namespace ObveNex
       {
           // A value of 0 in mailOff means alarm mail is ON for that channel, and any other value
           // means OFF. mailOff has 32 slots, but only indexes 0 to 12 are used.
-          int l = mailOff[ch];
-          action.Text = (l == 0)? "Alarm e-mail : ON" : "Alarm e-mail : OFF";
+          action.Text = (mailOff[ch] == 0)? "Alarm e-mail : ON" : "Alarm e-mail : OFF";
 
-          int m = encodeType;
           // A value of 0 in encodeType selects JIS, and any other value selects Shift-JIS.
-          encode.Text = (m == 0)? "JIS" : "Shift-JIS";
+          encode.Text = (encodeType == 0)? "JIS" : "Shift-JIS";
 
           // Channels 0 to 7 are AI, 8 to 11 are CTC, and 12 is DI. The default branch also takes
           // any index above 12.
@@ -977,10 +972,7 @@ namespace ObveNex
             stBody11e = stBody11e.Replace(Environment.NewLine, "");
             stBody12e = stBody12e.Replace(Environment.NewLine, "");
 
-            Assembly myAssembly = Assembly.GetEntryAssembly();
-            String myPath = myAssembly.Location;
-            String pDll = Path.GetDirectoryName(myPath);
-            String myfile = pDll + "\\smtpconf.ini";
+            String myfile = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\smtpconf.ini";
 
             // Removes any existing file before rewriting it, so the file is created fresh rather
             // than appended to.
