@@ -78,10 +78,10 @@ namespace ObveNex
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
                 }
-                recipient1 = sr.ReadLine();
-                recipient2 = sr.ReadLine();
-                recipient3 = sr.ReadLine();
-                recipient4 = sr.ReadLine();
+                recipient1 = sr.ReadLine() ?? "";
+                recipient2 = sr.ReadLine() ?? "";
+                recipient3 = sr.ReadLine() ?? "";
+                recipient4 = sr.ReadLine() ?? "";
                 myaddr = sr.ReadLine();
                 smtp = sr.ReadLine();
                 user = sr.ReadLine();
