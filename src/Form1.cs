@@ -424,7 +424,13 @@ namespace ObveNex
             }
             catch
             {
-
+                // Shown after the tick ends: the timer goes on ticking under a message box, and a
+                // tick run inside this one would move its channel counter n.
+                BeginInvoke((MethodInvoker)delegate
+                {
+                    MessageBox.Show("Mail send error.(8)",
+                                    "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                });
             }
         }
 
