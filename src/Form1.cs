@@ -63,6 +63,7 @@ namespace ObveNex
         }
         private bool file_load()
         {
+            System.IO.StreamReader sr = null;
             try
             {
                 dirPath = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
@@ -70,10 +71,11 @@ namespace ObveNex
 
                 lpsADXFCSCP.lpcFileName = dirPath + "\\SmtpPn.bin";
 
-                System.IO.StreamReader sr = new
+                sr = new
                 System.IO.StreamReader(file1);
                 if (String.Compare(sr.ReadLine(), "4567") != 0)
                 {
+                    sr.Close();
                     MessageBox.Show("File read error.(1)",
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
@@ -132,6 +134,7 @@ namespace ObveNex
 
                 if (String.Compare(sr.ReadLine(), "0123") != 0)
                 {
+                    sr.Close();
                     MessageBox.Show("File read error.(2)",
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
@@ -142,6 +145,7 @@ namespace ObveNex
 
                 if (String.Compare(sr.ReadLine(), "89AB") != 0)
                 {
+                    sr.Close();
                     MessageBox.Show("File read error.(3)",
                                         "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return (false);
@@ -157,7 +161,7 @@ namespace ObveNex
             }
             catch
             {
-
+                if (sr != null) sr.Close();
                 MessageBox.Show("File access error.(4)",
                                 "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return (false);
