@@ -556,12 +556,13 @@ namespace ObveNex
       /// </summary>
       private bool file_load()
       {
+          System.IO.StreamReader f = null;
           try
           {
               // The file sits in the folder of the entry assembly, not the working directory.
               String myfile = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\smtpconf.ini";
 
-              System.IO.StreamReader f = new System.IO.StreamReader(myfile);
+              f = new System.IO.StreamReader(myfile);
 
               // ReadLine returns null at end of file, and null never compares equal to the marker.
               // So a missing or empty file fails here instead of filling the fields with nulls.
@@ -652,6 +653,7 @@ namespace ObveNex
           }
           catch
           {
+              if (f != null) f.Close();
               MessageBox.Show("File access error.(6)", "Message",
                MessageBoxButtons.OK, MessageBoxIcon.Warning);
               return false;
