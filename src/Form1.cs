@@ -425,6 +425,7 @@ namespace ObveNex
 				client.EnableSsl = false;
 				client.Send(msg);
                	msg.Dispose();
+                client.Dispose();
             }
             catch
             {
